@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace playlist_creator
+{
+    public partial class App : Application
+    {
+    }
+}
