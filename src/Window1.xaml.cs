@@ -41,8 +41,7 @@ namespace playlist_creator
         }
         private void save_config_file()
         {
-            // The relative path is resolved against the current directory, not the exe folder.
-            if (File.Exists("./プレイリスト作成ソフト.dll.config"))
+            if (File.Exists(Path.Combine(AppContext.BaseDirectory, "プレイリスト作成ソフト.dll.config")))
             {
                 try
                 {
@@ -72,7 +71,7 @@ namespace playlist_creator
 
         private void read_config_file()
         {
-            if (File.Exists("./プレイリスト作成ソフト.dll.config"))
+            if (File.Exists(Path.Combine(AppContext.BaseDirectory, "プレイリスト作成ソフト.dll.config")))
             {
                 try
                 {
