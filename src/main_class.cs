@@ -99,9 +99,9 @@ namespace playlist_creator
         }
         /// <summary>
         /// Reads the leading digits of the file name: "03 Intro.mp3" gives 3. A name without them
-        /// gives int.MaxValue, so it sorts after numbered names.
+        /// gives long.MaxValue, so it sorts after numbered names.
         /// </summary>
-        private static int GetFileNumber(string path)
+        private static long GetFileNumber(string path)
         {
             //ファイル名のみ
             var fileName = Path.GetFileNameWithoutExtension(path);
@@ -109,12 +109,12 @@ namespace playlist_creator
             //文字列から数字取得
             Match match = Regex.Match(fileName, @"^\d+");
 
-            if (match.Success == true)
+            if (match.Success == true && long.TryParse(match.Value, out long number))
             {
-                return int.Parse(match.Value);
+                return number;
             }
 
-            return int.MaxValue;
+            return long.MaxValue;
         }
         private void main_loop(string[] droppedPaths)
         {
@@ -207,7 +207,7 @@ namespace playlist_creator
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message + ex.StackTrace);
+                _Form1.Dispatcher.Invoke(() => _Form1.textbox_add(ex.Message + ex.StackTrace, 2));
             }
         }
 
