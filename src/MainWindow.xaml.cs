@@ -23,9 +23,9 @@ namespace playlist_creator
         public MainWindow()
         {
             InitializeComponent();
-            this.Loaded += Form1_Load;
+            this.Loaded += MainWindow_Loaded;
         }
-        private void Form1_Load(object? sender, EventArgs e)
+        private void MainWindow_Loaded(object? sender, EventArgs e)
         {
             // lock_flag true means idle. The queue exists only after Loaded, so drops are handled
             // after that point.

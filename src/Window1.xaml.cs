@@ -14,28 +14,28 @@ namespace playlist_creator
     /// </summary>
     public partial class Window1 : Window
     {
-        private MainWindow _Form1;
+        private MainWindow _mainWindow;
 
         public Window1()
         {
             InitializeComponent();
 
             // Settings are saved whenever the window closes, with no cancel path.
-            this.Closed += this.formClosing;
+            this.Closed += this.Window1_Closed;
             // Called after InitializeComponent so the controls exist when they are filled.
             read_config_file();
-            this.Loaded += Form1_Load;
+            this.Loaded += Window1_Loaded;
         }
-        public Window1(MainWindow Window)
+        public Window1(MainWindow mainWindow)
         {
-            _Form1 = Window;
+            _mainWindow = mainWindow;
         }
 
-        private void Form1_Load(object? sender, EventArgs e)
+        private void Window1_Loaded(object? sender, EventArgs e)
         {
         }
 
-        private void formClosing(object? sender, EventArgs e)
+        private void Window1_Closed(object? sender, EventArgs e)
         {
             save_config_file();
         }

@@ -15,10 +15,10 @@ namespace playlist_creator
     public class main_class
     {
         private static State _state;
-        MainWindow _Form1;
-        public main_class(MainWindow form1, State state)
+        MainWindow _mainWindow;
+        public main_class(MainWindow mainWindow, State state)
         {
-            _Form1 = form1;
+            _mainWindow = mainWindow;
             _state = state;
         }
         //ドロップされたパスの処理を開始する
@@ -37,7 +37,7 @@ namespace playlist_creator
             {
                 Console.WriteLine(_state.queue.Count);
                 if (_state.queue.Count > 0) {
-                    _Form1.Dispatcher.Invoke(() => _Form1.textbox_add("キューに入れた処理を開始します。処理数：" + _state.queue.Count.ToString(), 2));
+                    _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add("キューに入れた処理を開始します。処理数：" + _state.queue.Count.ToString(), 2));
 
                     // The queue is drained only after the first batch. A stop leaves the remaining
                     // items in the queue.
@@ -76,7 +76,7 @@ namespace playlist_creator
             }
             catch (Exception ex1)
             {
-                _Form1.Dispatcher.Invoke(() => _Form1.textbox_add(ex1.Message + ex1.StackTrace, 2));
+                _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add(ex1.Message + ex1.StackTrace, 2));
             }
 
             time_st = ts_h + ts_m + ts_s;
@@ -86,11 +86,11 @@ namespace playlist_creator
             int check_int = ts.Hours + ts.Minutes + ts.Seconds;
 
 
-            _Form1.Dispatcher.Invoke(() => _Form1.textbox_add("終わりました。", 2));
+            _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add("終わりました。", 2));
             //0秒でなければ処理時間を追加（1秒未満は0になる）
             if (check_int > 0)
             {
-                _Form1.Dispatcher.Invoke(() => _Form1.textbox_add("処理時間:" + time_st, 2));
+                _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add("処理時間:" + time_st, 2));
             }
 
             // Marks the tool idle so the next drop starts a new run.
@@ -198,7 +198,7 @@ namespace playlist_creator
                     // プレイリスト出力先（ディレクトリ名 + 拡張子）
                     var playlistPath = Path.Combine(folderPath, Path.GetFileName(folderPath) + playlistExtension);
 
-                    _Form1.Dispatcher.Invoke(() => _Form1.textbox_add(playlistPath + "を書き出します。", 2));
+                    _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add(playlistPath + "を書き出します。", 2));
 
                     // 同名のプレイリストがあれば上書きでOK！
                     // プレイリストに書くのはファイル名だけ
@@ -207,7 +207,7 @@ namespace playlist_creator
             }
             catch (Exception ex)
             {
-                _Form1.Dispatcher.Invoke(() => _Form1.textbox_add(ex.Message + ex.StackTrace, 2));
+                _mainWindow.Dispatcher.Invoke(() => _mainWindow.textbox_add(ex.Message + ex.StackTrace, 2));
             }
         }
 
