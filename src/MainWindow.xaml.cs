@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Data;
-using System.Data.SqlTypes;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,10 +1,8 @@
 using System;
 using System.Configuration;
-using System.Data;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using static System.Collections.Specialized.BitVector32;
 
 
 namespace playlist_creator

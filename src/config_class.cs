@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Configuration;
-using System.Windows;
-using System.Windows.Controls;
-using static System.Collections.Specialized.BitVector32;
 
 namespace playlist_creator
 {
