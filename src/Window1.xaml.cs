@@ -108,9 +108,9 @@ namespace playlist_creator
         {
             // Takes plain text dropped on the box and replaces its contents with it. The result is
             // null when the drop carries no string.
-            var dragdropText = e.Source as TextBox;
+            var textBox = e.Source as TextBox;
             //ドロップされた文字列を設定
-            dragdropText.Text = e.Data.GetData(typeof(string)) as string;
+            textBox.Text = e.Data.GetData(typeof(string)) as string;
         }
 
         /// <summary>

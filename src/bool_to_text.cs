@@ -22,19 +22,19 @@ namespace playlist_creator
         /// <summary>
         /// boolからstring
         /// </summary>
-        public static string to_st(bool text)
+        public static string to_st(bool value)
         {
             // The result is always "1" or "0", the form that to_bool reads back.
-            string text_bool = "";
-            if (text == true)
+            string text = "";
+            if (value == true)
             {
-                text_bool = "1";
+                text = "1";
             }
-            if (text == false)
+            if (value == false)
             {
-                text_bool = "0";
+                text = "0";
             }
-            return text_bool;
+            return text;
         }
     }
 
