@@ -14,7 +14,7 @@ namespace playlist_creator
     /// </summary>
     public class main_class
     {
-        private static State _state;
+        private State _state;
         MainWindow _mainWindow;
         public main_class(MainWindow mainWindow, State state)
         {
